@@ -420,7 +420,6 @@ namespace QuanoTro.Views
                 BorderStyle = BorderStyle.None,
                 Font = new Font("Segoe UI", 12),
                 TextAlign = align,
-                PlaceholderText = hint,
                 Dock = DockStyle.Top
             };
         }

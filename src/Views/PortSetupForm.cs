@@ -289,7 +289,7 @@ namespace QuanoTro.Views
             // SerialPort accepts. For example, 9 becomes 8 and 3 becomes 5. An empty box still
             // makes int.Parse throw, which TestConnection catches.
             int bits = int.Parse(txtDataBits.Text);
-            bits = Math.Clamp(bits, 5, 8);
+            bits = Math.Max(5, Math.Min(bits, 8));
 
             // Combo texts map to enums by name: One, Two, None, Odd and Even parse directly. RTS
             // and RTSXOnXOff differ from Handshake's RequestToSend names, so they are matched
@@ -300,13 +300,13 @@ namespace QuanoTro.Views
                 PortName = cmbPortName.Text,
                 BaudRate = int.Parse(txtBaudRate.Text),
                 DataBits = bits,
-                StopBits = Enum.Parse<StopBits>(cmbStopBits.Text),
-                Parity = Enum.Parse<Parity>(cmbParity.Text),
+                StopBits = (StopBits)Enum.Parse(typeof(StopBits), cmbStopBits.Text),
+                Parity = (Parity)Enum.Parse(typeof(Parity), cmbParity.Text),
                 Handshake = cmbHandshake.Text switch
                 {
                     "RTS" => Handshake.RequestToSend,
                     "RTSXOnXOff" => Handshake.RequestToSendXOnXOff,
-                    _ => Enum.Parse<Handshake>(cmbHandshake.Text)
+                    _ => (Handshake)Enum.Parse(typeof(Handshake), cmbHandshake.Text)
                 },
                 ReadTimeout = 1000,
                 WriteTimeout = 1000

@@ -13,6 +13,8 @@ namespace QuanoTro.Views
 
         private DateTimePicker dtFrom;
         private DateTimePicker dtTo;
+        private TextBox txtCustomer;
+        private TextBox txtPart;
 
         private Button btnSearch;
         private Button btnReset;
@@ -73,6 +75,8 @@ namespace QuanoTro.Views
 
             dtFrom = CreateDate();
             dtTo = CreateDate();
+            txtCustomer = CreateBox("Customer");
+            txtPart = CreateBox("Part");
 
             btnSearch = CreateButton("🔍 Search", Color.FromArgb(52, 152, 219));
             btnReset = CreateButton("⟲ Reset", Color.FromArgb(149, 165, 166));
@@ -82,6 +86,8 @@ namespace QuanoTro.Views
             {
                 dtFrom.Value = DateTime.Today.AddDays(-30);
                 dtTo.Value = DateTime.Today;
+                txtCustomer.Clear();
+                txtPart.Clear();
                 _page = 1;
                 await LoadDataAsync();
             };
@@ -92,6 +98,8 @@ namespace QuanoTro.Views
             {
                 new Label { Text = "From", Padding = new Padding(0, 6, 0, 0), Width = 50 }, dtFrom,
                 new Label { Text = "To", Padding = new Padding(20, 6, 0, 0), Width = 50 }, dtTo,
+                new Label { Text = "Customer", Padding = new Padding(20, 6, 0, 0), Width = 85 }, txtCustomer,
+                new Label { Text = "Part", Padding = new Padding(20, 6, 0, 0), Width = 50 }, txtPart,
                 btnSearch, btnReset
             });
 
@@ -110,6 +118,11 @@ namespace QuanoTro.Views
 
 
             StyleGrid(grid);
+            grid.CellDoubleClick += (s, e) =>
+            {
+                if (e.RowIndex >= 0)
+                    using (var details = new ReportDetailForm(grid.Rows[e.RowIndex])) details.ShowDialog(this);
+            };
 
 
             // ---------------- PAGE BAR ----------------
@@ -125,6 +138,7 @@ namespace QuanoTro.Views
             btnPrev = CreateButton("◀ Prev", Color.FromArgb(52, 73, 94));
             btnNext = CreateButton("Next ▶", Color.FromArgb(52, 73, 94));
             btnExport = CreateButton("⬇ Export", Color.FromArgb(155, 89, 182));
+            btnPrint = CreateButton("🖨 Print", Color.FromArgb(39, 174, 96));
             lblPage = new Label { AutoSize = true, Padding = new Padding(10, 8, 0, 0) };
             cmbPageSize = new ComboBox { Width = 70, DropDownStyle = ComboBoxStyle.DropDownList };
             cmbPageSize.Items.AddRange(new object[] { 10, 25, 50, 100 });
@@ -139,13 +153,14 @@ namespace QuanoTro.Views
             btnPrev.Click += async (s, e) => { if (_page > 1) { _page--; await LoadDataAsync(); } };
             btnNext.Click += async (s, e) => { if (_page * _pageSize < _totalRows) { _page++; await LoadDataAsync(); } };
             btnExport.Click += ExportCSV;
+            btnPrint.Click += PrintPreview;
 
             pager.Controls.AddRange(new Control[]
             {
                 btnPrev, btnNext, lblPage,
                 new Label { Text="Page Size", Margin=new Padding(15,8,0,0) },
                 cmbPageSize,
-                 btnExport
+                 btnExport, btnPrint
             });
 
             // ---------------- STATUS ----------------
@@ -164,10 +179,11 @@ namespace QuanoTro.Views
         {
             lblCount.Text = "Loading...";
             grid.DataSource = null;
+            string customer = txtCustomer.Text.Trim(), part = txtPart.Text.Trim();
 
             _currentPage = await Task.Run(() =>
                 _controller.AdvancedFilter(
-                    "", "", null, null, dtFrom.Value.Date, dtTo.Value.Date.AddDays(1),
+                    customer, part, null, null, dtFrom.Value.Date, dtTo.Value.Date.AddDays(1),
                     _page, _pageSize, out _totalRows));
 
             grid.DataSource = _currentPage;
@@ -526,7 +542,7 @@ namespace QuanoTro.Views
         }
 
 
-        private TextBox CreateBox(string ph) => new TextBox { Width = 150, PlaceholderText = ph };
+        private TextBox CreateBox(string ph) => new TextBox { Width = 150, AccessibleName = ph };
         private DateTimePicker CreateDate() => new DateTimePicker { Width = 120, Format = DateTimePickerFormat.Short };
         private Button CreateButton(string t, Color c)
         {

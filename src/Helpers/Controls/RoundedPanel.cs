@@ -30,15 +30,9 @@ namespace QuanoTro.Helpers.Controls
             rect.Width -= 1;
             rect.Height -= 1;
 
-            using var path = new GraphicsPath();
-
             // Each arc's bounding box is radius by radius, so with 16 each corner curve spans 16
             // px; the four arcs run clockwise from the top-left.
-            path.AddArc(rect.X, rect.Y, radius, radius, 180, 90);
-            path.AddArc(rect.Right - radius, rect.Y, radius, radius, 270, 90);
-            path.AddArc(rect.Right - radius, rect.Bottom - radius, radius, radius, 0, 90);
-            path.AddArc(rect.X, rect.Bottom - radius, radius, radius, 90, 90);
-            path.CloseFigure();
+            using var path = RoundedHelper.GetRoundedRect(rect, radius);
 
             using var brush = new SolidBrush(BackColor);
             e.Graphics.FillPath(brush, path);

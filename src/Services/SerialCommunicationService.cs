@@ -1,0 +1,91 @@
+/*
+ * Connects to the weighing machine over a serial port built from the stored port settings, the
+ * way Port Setup maps them. Start opens the port and reports the outcome through OnStatusChanged;
+ * a background thread then reads one reading a line and raises OnDataReceived for each, because
+ * not every runtime raises SerialPort.DataReceived. Close stops the thread and closes the port.
+ */
+using System.IO.Ports;
+using QuanoTro.Models;
+
+namespace QuanoTro.Services
+{
+    public class SerialCommunicationService
+    {
+        private SerialPort _port;
+        private Thread _reader;
+        private volatile bool _running;
+
+        public event Action<string> OnStatusChanged;
+        public event Action<string> OnDataReceived;
+
+        public void Configure(PortSettingsModel settings)
+        {
+            _port = new SerialPort
+            {
+                PortName = settings.PortName,
+                BaudRate = settings.BaudRate,
+                DataBits = settings.DataBits,
+                StopBits = (StopBits)Enum.Parse(typeof(StopBits), settings.StopBits),
+                Parity = (Parity)Enum.Parse(typeof(Parity), settings.Parity),
+                Handshake = settings.Handshake switch
+                {
+                    "RTS" => Handshake.RequestToSend,
+                    "RTSXOnXOff" => Handshake.RequestToSendXOnXOff,
+                    _ => (Handshake)Enum.Parse(typeof(Handshake), settings.Handshake)
+                },
+                ReadTimeout = 1000,
+                WriteTimeout = 1000
+            };
+        }
+
+        public void Start()
+        {
+            try
+            {
+                _port.Open();
+            }
+            catch (Exception ex)
+            {
+                OnStatusChanged?.Invoke("🔴 Machine not reachable on " + _port.PortName + ": " + ex.Message);
+                return;
+            }
+
+            OnStatusChanged?.Invoke("🟢 Machine Connected");
+
+            _running = true;
+            _reader = new Thread(ReadLoop) { IsBackground = true };
+            _reader.Start();
+        }
+
+        private void ReadLoop()
+        {
+            while (_running)
+            {
+                try
+                {
+                    var line = _port.ReadLine().Trim();
+                    if (line.Length > 0)
+                        OnDataReceived?.Invoke(line);
+                }
+                catch (TimeoutException)
+                {
+                }
+                catch (Exception ex)
+                {
+                    if (_running)
+                        OnStatusChanged?.Invoke("🔴 Machine disconnected: " + ex.Message);
+                    return;
+                }
+            }
+        }
+
+        public void Close()
+        {
+            _running = false;
+            _reader?.Join(2000);
+
+            if (_port != null && _port.IsOpen)
+                _port.Close();
+        }
+    }
+}
