@@ -1,6 +1,7 @@
 /*
  * Connects to the weighing machine over a serial port built from the stored port settings, the
- * way Port Setup maps them. Start opens the port and reports the outcome through OnStatusChanged;
+ * way Port Setup maps them. Start opens the port and reports the outcome through OnStatusChanged,
+ * in a short plain text that fits the top bar (an emoji there draws nothing under Mono);
  * a background thread then reads one reading a line and raises OnDataReceived for each, because
  * not every runtime raises SerialPort.DataReceived. Close stops the thread and closes the port.
  */
@@ -44,13 +45,13 @@ namespace QuanoTro.Services
             {
                 _port.Open();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                OnStatusChanged?.Invoke("🔴 Machine not reachable on " + _port.PortName + ": " + ex.Message);
+                OnStatusChanged?.Invoke("Machine Offline");
                 return;
             }
 
-            OnStatusChanged?.Invoke("🟢 Machine Connected");
+            OnStatusChanged?.Invoke("Machine Connected");
 
             _running = true;
             _reader = new Thread(ReadLoop) { IsBackground = true };
@@ -70,10 +71,10 @@ namespace QuanoTro.Services
                 catch (TimeoutException)
                 {
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     if (_running)
-                        OnStatusChanged?.Invoke("🔴 Machine disconnected: " + ex.Message);
+                        OnStatusChanged?.Invoke("Machine Offline");
                     return;
                 }
             }
