@@ -51,12 +51,13 @@ namespace QuanoTro.Views
             Font = new Font("Segoe UI", 10);
 
             AutoScaleMode = AutoScaleMode.Dpi;
+            AutoScroll = true; // the form scrolls: Mono never shows a TableLayoutPanel's own scroll bar
 
             root = new TableLayoutPanel
             {
-                Dock = DockStyle.Fill,
+                Dock = DockStyle.Top,
                 ColumnCount = 1,
-                AutoScroll = true,
+                AutoSize = true,
                 Padding = new Padding(24),
                 RowCount = 5
             };
