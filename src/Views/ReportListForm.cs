@@ -542,7 +542,7 @@ namespace QuanoTro.Views
         }
 
 
-        private TextBox CreateBox(string ph) => new TextBox { Width = 150, AccessibleName = ph };
+        private TextBox CreateBox(string ph) => new TextBox { Width = 110, AccessibleName = ph };
         private DateTimePicker CreateDate() => new DateTimePicker { Width = 120, Format = DateTimePickerFormat.Short };
         private Button CreateButton(string t, Color c)
         {
