@@ -3,7 +3,6 @@
  * so every test starts from the folders it makes itself. Ui clicks through the real windows and
  * answers the modal windows they open: message boxes by a button, other windows by a handler.
  */
-using System.Diagnostics;
 using System.Reflection;
 using QuanoTro.Controllers;
 using QuanoTro.Helpers;
@@ -142,18 +141,6 @@ namespace QuanoTro.Tests
             app.Initialize();
             app.CompanyController.Save(new CompanyInfo { Name = "Acme Castings", Phone = "9876543210", Address = "Plot 7, MIDC, Pune", LogoPath = logo });
             return app;
-        }
-
-        /// <summary>Collects the addresses handed to the system's URL opener (xdg-open uses $BROWSER).</summary>
-        public static string Browser()
-        {
-            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "quanotro-browser")).FullName;
-            var script = Path.Combine(dir, "browser.sh");
-            File.WriteAllText(script, "#!/bin/sh\necho \"$1\" >> " + dir + "/opened.txt\n");
-            Process.Start("chmod", "+x " + script).WaitForExit();
-            File.Delete(Path.Combine(dir, "opened.txt"));
-            Environment.SetEnvironmentVariable("BROWSER", script);
-            return Path.Combine(dir, "opened.txt");
         }
     }
 }
