@@ -32,6 +32,7 @@ namespace QuanoTro.Tests
 
         public static void Reset()
         {
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
             foreach (var f in Folders)
                 if (Directory.Exists(f)) Directory.Delete(f, true);
         }
