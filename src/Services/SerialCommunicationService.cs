@@ -1,9 +1,10 @@
 /*
- * Connects to the weighing machine over a serial port built from the stored port settings, the
- * way Port Setup maps them. Start opens the port and reports the outcome through OnStatusChanged,
- * in a short plain text that fits the top bar (an emoji there draws nothing under Mono);
- * a background thread then reads one reading a line and raises OnDataReceived for each, because
- * not every runtime raises SerialPort.DataReceived. Close stops the thread and closes the port.
+ * Connects to the weighing machine over a serial port built by CreatePort from the stored port
+ * settings (Port Setup's Test Connection builds its port there too). Start opens the port and
+ * reports the outcome through OnStatusChanged in a short plain text that fits the top bar (an
+ * emoji there draws nothing under Mono); a background thread then reads one reading a line and
+ * raises OnDataReceived for each, because not every runtime raises SerialPort.DataReceived.
+ * Close stops the thread and closes the port.
  */
 using System.IO.Ports;
 using QuanoTro.Models;
@@ -21,7 +22,17 @@ namespace QuanoTro.Services
 
         public void Configure(PortSettingsModel settings)
         {
-            _port = new SerialPort
+            _port = CreatePort(settings);
+        }
+
+        /// <summary>
+        /// Setting names map to enums by name: One, Two, None, Odd and Even parse directly. RTS and
+        /// RTSXOnXOff differ from Handshake's RequestToSend names, so they are matched explicitly.
+        /// None and XOnXOff fall through to Enum.Parse. Both timeouts are one second.
+        /// </summary>
+        public static SerialPort CreatePort(PortSettingsModel settings)
+        {
+            return new SerialPort
             {
                 PortName = settings.PortName,
                 BaudRate = settings.BaudRate,

@@ -12,6 +12,7 @@ using System.IO.Ports;
 using System.Windows.Forms;
 using QuanoTro.Helpers.Controls;
 using QuanoTro.Controllers;
+using QuanoTro.Services;
 
 namespace QuanoTro.Views
 {
@@ -116,8 +117,8 @@ namespace QuanoTro.Views
 
             cmbStopBits = CreateCombo("One", "Two");
             cmbParity = CreateCombo("None", "Odd", "Even");
-            // The item texts must stay in step with BuildSerialPort, which parses them as enum
-            // names or maps RTS and RTSXOnXOff explicitly.
+            // The item texts must stay in step with SerialCommunicationService.CreatePort, which
+            // parses them as enum names or maps RTS and RTSXOnXOff explicitly.
             cmbHandshake = CreateCombo("None", "XOnXOff", "RTS", "RTSXOnXOff");
 
             // The fields fill a two-column grid, two per row across three rows.
@@ -291,26 +292,17 @@ namespace QuanoTro.Views
             int bits = int.Parse(txtDataBits.Text);
             bits = Math.Max(5, Math.Min(bits, 8));
 
-            // Combo texts map to enums by name: One, Two, None, Odd and Even parse directly. RTS
-            // and RTSXOnXOff differ from Handshake's RequestToSend names, so they are matched
-            // explicitly. None and XOnXOff fall through to Enum.Parse. Both timeouts are one
-            // second.
-            return new SerialPort
+            // The combo texts map to the port's enums the way the machine connection maps the
+            // stored settings.
+            return SerialCommunicationService.CreatePort(new Models.PortSettingsModel
             {
                 PortName = cmbPortName.Text,
                 BaudRate = int.Parse(txtBaudRate.Text),
                 DataBits = bits,
-                StopBits = (StopBits)Enum.Parse(typeof(StopBits), cmbStopBits.Text),
-                Parity = (Parity)Enum.Parse(typeof(Parity), cmbParity.Text),
-                Handshake = cmbHandshake.Text switch
-                {
-                    "RTS" => Handshake.RequestToSend,
-                    "RTSXOnXOff" => Handshake.RequestToSendXOnXOff,
-                    _ => (Handshake)Enum.Parse(typeof(Handshake), cmbHandshake.Text)
-                },
-                ReadTimeout = 1000,
-                WriteTimeout = 1000
-            };
+                StopBits = cmbStopBits.Text,
+                Parity = cmbParity.Text,
+                Handshake = cmbHandshake.Text
+            });
         }
 
         // =========================
