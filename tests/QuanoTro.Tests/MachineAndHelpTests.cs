@@ -47,7 +47,7 @@ namespace QuanoTro.Tests
                 Assert.InRange(double.Parse(read), 0, 100);
                 Assert.Matches(@"^\+\d{4}\.\d{4} g$", Ui.Field<string>(calc, "_lastMachineValue"));
             }
-            finally { scale.Kill(); }
+            finally { Process.Start("kill", scale.Id.ToString()).WaitForExit(); scale.WaitForExit(5000); }
         }
 
         [Fact]
