@@ -11,7 +11,7 @@ namespace QuanoTro.Licensing
     {
         public static bool Validate(LicenseInfo? lic)
         {
-            if (lic == null || !lic.IsActivated || string.IsNullOrEmpty(lic.MachineId))
+            if (lic == null || !lic.IsActivated)
                 return false;
 
             if (lic.MachineId != MachineFingerprint.Get())
