@@ -253,7 +253,12 @@ internal class AboutUsForm : Form
             if (ctrl is Panel card)
             {
                 card.Width = panel.ClientSize.Width - 40;
-                card.Location = new Point(10, currentY);
+                card.Location = new Point(10, currentY + panel.AutoScrollPosition.Y);
+
+                // Each label's gap above it and the space below the last one stay as built
+                var labels = card.Controls.OfType<Label>().ToList();
+                var gaps = labels.Select((l, i) => l.Top - (i == 0 ? 0 : labels[i - 1].Bottom)).ToList();
+                int bottomSpace = card.Height - labels.Last().Bottom;
 
                 // Update label widths inside card
                 foreach (var lbl in card.Controls)
@@ -265,6 +270,15 @@ internal class AboutUsForm : Form
                 }
 
                 card.PerformLayout();
+
+                // Re-stack the re-wrapped labels and fit the card to them
+                int localY = 0;
+                for (int i = 0; i < labels.Count; i++)
+                {
+                    labels[i].Top = localY + gaps[i];
+                    localY = labels[i].Bottom;
+                }
+                card.Height = localY + bottomSpace;
                 currentY += card.Height + 15;
             }
         }
@@ -274,7 +288,7 @@ internal class AboutUsForm : Form
         {
             if (ctrl is Button btn)
             {
-                btn.Location = new Point(10, currentY + 10);
+                btn.Location = new Point(10, currentY + 10 + panel.AutoScrollPosition.Y);
             }
         }
     }

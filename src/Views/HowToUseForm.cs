@@ -307,7 +307,12 @@ namespace QuanoTro.Views
                 if (c is Panel card)
                 {
                     card.Width = panel.ClientSize.Width - 40;
-                    card.Location = new Point(10, yy);
+                    card.Location = new Point(10, yy + panel.AutoScrollPosition.Y);
+
+                    // Each label's gap above it and the space below the last one stay as built
+                    var labels = card.Controls.OfType<Label>().ToList();
+                    var gaps = labels.Select((l, i) => l.Top - (i == 0 ? 0 : labels[i - 1].Bottom)).ToList();
+                    int bottomSpace = card.Height - labels.Last().Bottom;
 
                     foreach (Control ctl in card.Controls)
                     {
@@ -316,6 +321,15 @@ namespace QuanoTro.Views
                     }
 
                     card.PerformLayout();
+
+                    // Re-stack the re-wrapped labels and fit the card to them
+                    int inner = 0;
+                    for (int i = 0; i < labels.Count; i++)
+                    {
+                        labels[i].Top = inner + gaps[i];
+                        inner = labels[i].Bottom;
+                    }
+                    card.Height = inner + bottomSpace;
                     yy += card.Height + 15;
                 }
             }
