@@ -445,9 +445,9 @@ namespace QuanoTro.Views
             foreach (var pattern in patterns)
             {
                 var match = Regex.Match(input, pattern);
-                if (match.Success && double.TryParse(match.Value.TrimStart('0').TrimStart('+', '-'), out double value))
+                if (match.Success && double.TryParse(match.Value.TrimStart('0'), out double value))
                 {
-                    if (value >= 0 && value < 100000)
+                    if (value > -100000 && value < 100000)
                         return value.ToString("0.####");
                 }
             }

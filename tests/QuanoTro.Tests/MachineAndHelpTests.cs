@@ -71,6 +71,7 @@ namespace QuanoTro.Tests
             }
             Assert.Equal("12.3456", Parse("ST,GS,+0012.3456 g"));
             Assert.Equal("250", Parse("  250 g"));
+            Assert.Equal("-5.2", Parse("ST,GS,-0005.2000 g"));
             Assert.Equal("0.0000", Parse("OL"));
         }
 
