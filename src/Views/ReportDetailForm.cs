@@ -45,7 +45,8 @@ namespace QuanoTro.Views
             layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 60));
 
             // Without explicit positions, the two-column layout fills cells left to right, so each
-            // label and its text box share a row. A row of N cells yields N layout rows.
+            // label and its text box share a row. A row of N cells yields N layout rows, and the Close
+            // button takes one more below them.
             foreach (DataGridViewCell cell in row.Cells)
             {
                 // Headers come from the grid that owns the row, matched by the cell's column
@@ -89,7 +90,7 @@ namespace QuanoTro.Views
             btnClose.Click += (s, e) => this.Close();
 
             container.Controls.Add(layout);
-            container.Controls.Add(btnClose);
+            layout.Controls.Add(btnClose);
             Controls.Add(container);
         }
     }

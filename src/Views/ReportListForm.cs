@@ -532,7 +532,11 @@ namespace QuanoTro.Views
             foreach (DataRow row in _currentPage.Rows)
             {
                 foreach (var item in row.ItemArray)
-                    sb.Append(item?.ToString() + ",");
+                {
+                    // A value holding a comma, quote or line break is quoted, its quotes doubled
+                    string text = item?.ToString() ?? "";
+                    sb.Append((text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + text.Replace("\"", "\"\"") + "\"" : text) + ",");
+                }
                 sb.Length--;
                 sb.AppendLine();
             }

@@ -7,13 +7,13 @@ namespace QuanoTro.Tests
     [Collection("App")]
     public class ReportsTests
     {
-        /// <summary>count reports: the first seven for Tata Motors, parts PN-0..PN-2, Piston or Housing.</summary>
+        /// <summary>count reports: the first seven for "Tata Motors, Pune", parts PN-0..PN-2, Piston "A" or Housing.</summary>
         static void Seed(int count)
         {
             var reports = new ReportController();
             for (int i = 0; i < count; i++)
                 reports.Save(100, 61, 2.5641, 100, 62.5, 2.6667, -4.0014,
-                    i < 7 ? "Tata Motors" : "Mahindra", "PN-" + i % 3, i % 2 == 0 ? "Piston" : "Housing", "LM6", "H-" + i, "Ravi", "12");
+                    i < 7 ? "Tata Motors, Pune" : "Mahindra", "PN-" + i % 3, i % 2 == 0 ? "Piston \"A\"" : "Housing", "LM6", "H-" + i, "Ravi", "12");
         }
 
         static ReportListForm List(out Form host, string records)
@@ -88,7 +88,7 @@ namespace QuanoTro.Tests
                 var lines = File.ReadAllLines(csv);
                 Assert.Equal(4, lines.Length);
                 Assert.StartsWith("Id,CreatedOn,AtmAir,AtmWater,AtmDensity", lines[0]);
-                Assert.EndsWith(",2.5641,100,62.5,2.6667,-4.0014,Tata Motors,PN-2,Piston,LM6,H-2,Ravi,12", lines[1]);
+                Assert.EndsWith(@",2.5641,100,62.5,2.6667,-4.0014,""Tata Motors, Pune"",PN-2,""Piston """"A"""""",LM6,H-2,Ravi,12", lines[1]);
 
                 var printed = new List<PrintDocument>();
                 Action<Form> preview = f => { printed.Add(((PrintPreviewDialog)f).Document); f.BeginInvoke(new Action(f.Close)); };
@@ -98,12 +98,17 @@ namespace QuanoTro.Tests
                 Assert.True(OrangePixels(printed[0]) > 1000, "the company logo heads the printed report");
 
                 var details = new List<string>();
+                bool closeBelowDetails = false;
                 Ui.Run(() => Ui.Raise(grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(3, 0)), window: f =>
                 {
-                    details.AddRange(Ui.All(f).OfType<TextBox>().Select(t => t.Text));
-                    f.BeginInvoke(new Action(f.Close));
+                    var boxes = Ui.All(f).OfType<TextBox>().ToList();
+                    details.AddRange(boxes.Select(t => t.Text));
+                    var close = Ui.Button(f, "Close");
+                    closeBelowDetails = close.PointToScreen(Point.Empty).Y >= boxes.Max(t => t.PointToScreen(new Point(0, t.Height)).Y);
+                    f.BeginInvoke(new Action(close.PerformClick));
                 });
-                Assert.Contains("Tata Motors", details);
+                Assert.True(closeBelowDetails);
+                Assert.Contains("Tata Motors, Pune", details);
                 Assert.Contains("H-2", details);
 
                 var id = Convert.ToInt32(grid.Rows[0].Cells["Id"].Value);
