@@ -303,15 +303,26 @@ System.IO.Path.GetFullPath(newPath);
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                logoPath = dlg.FileName;
-                picLogo.Image?.Dispose();
-
-                using (Image img =
-                    Image.FromFile(logoPath))
+                // The logo and its preview change only when the file reads as an image
+                try
                 {
-                    // Force GDI+ bitmap
-                    picLogo.Image =
-                        new Bitmap(img);
+                    using (Image img =
+                        Image.FromFile(dlg.FileName))
+                    {
+                        picLogo.Image?.Dispose();
+                        // Force GDI+ bitmap
+                        picLogo.Image =
+                            new Bitmap(img);
+                    }
+                    logoPath = dlg.FileName;
+                }
+                catch (Exception)
+                {
+                    MessageBox.Show(
+                        "Please select a valid image file.",
+                        "Validation Error",
+                        MessageBoxButtons.OK,
+                        MessageBoxIcon.Warning);
                 }
             }
         }

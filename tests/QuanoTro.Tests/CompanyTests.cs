@@ -29,6 +29,12 @@ namespace QuanoTro.Tests
             Ui.Field<TextBox>(form, "txtAddress").Text = "Plot 7, MIDC, Pune";
             Assert.Equal("Please select a company logo.", Save());
 
+            var notImage = Path.Combine(Path.GetTempPath(), "not-an-image.png");
+            File.WriteAllText(notImage, "text");
+            Assert.Equal(new[] { "Please select a valid image file." }, Ui.Run(Ui.Button(form, "Browse Logo").PerformClick, window: Ui.FileAnswer(notImage)));
+            Assert.Null(Ui.Field<PictureBox>(form, "picLogo").Image);
+            Assert.Equal("Please select a company logo.", Save());
+
             var logo = Ui.StoredCompany().CompanyController.Company.LogoPath;
             AppData.Reset();
             Ui.Run(Ui.Button(form, "Browse Logo").PerformClick, window: Ui.FileAnswer(logo));
