@@ -528,7 +528,9 @@ namespace QuanoTro.Views
 
         private void LoadView(Form view)
         {
+            var previous = bodyPanel.Controls.Cast<Control>().ToList();
             bodyPanel.Controls.Clear();
+            previous.ForEach(c => c.Dispose());
 
             view.TopLevel = false;
             view.FormBorderStyle = FormBorderStyle.None;

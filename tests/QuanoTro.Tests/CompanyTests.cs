@@ -108,6 +108,7 @@ namespace QuanoTro.Tests
             Assert.Equal(new[] { "Company profile saved successfully." }, boxes);
             Assert.Equal("Acme Foundry", Ui.Field<Label>(main, "lblCompanyName").Text);
             Assert.Single(Ui.All(main).OfType<CalculatorForm>());
+            Assert.True(setup.IsDisposed);
             var next = new AppController();
             next.Initialize();
             Assert.Equal("Acme Foundry", next.CompanyController.Company.Name);
