@@ -1,4 +1,5 @@
 using QuanoTro.Controllers;
+using QuanoTro.Helpers.Controls;
 using QuanoTro.Models;
 using QuanoTro.Views;
 
@@ -42,6 +43,11 @@ namespace QuanoTro.Tests
 
                 var captions = new[] { "lblRTx", "lblPartName", "lblCertNo", "lblReportTitle4", "lblPartNo", "lblMaterial", "lblHeatNo" };
                 Assert.Equal(Titles, captions.Select(c => Ui.Field<Label>(calc, c).Text));
+
+                var card = Ui.All(calc).OfType<RoundedPanel>().First();
+                using var drawn = new Bitmap(card.Width, card.Height);
+                card.DrawToBitmap(drawn, new Rectangle(Point.Empty, card.Size));
+                Assert.Equal(card.Parent.BackColor.ToArgb(), drawn.GetPixel(0, 0).ToArgb());
             }
         }
 

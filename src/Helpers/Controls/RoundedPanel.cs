@@ -34,6 +34,9 @@ namespace QuanoTro.Helpers.Controls
             // px; the four arcs run clockwise from the top-left.
             using var path = RoundedHelper.GetRoundedRect(rect, radius);
 
+            // The background was painted over the whole rectangle; the corners take the parent's colour
+            e.Graphics.Clear(Parent?.BackColor ?? BackColor);
+
             using var brush = new SolidBrush(BackColor);
             e.Graphics.FillPath(brush, path);
 
