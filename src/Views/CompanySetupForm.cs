@@ -35,7 +35,7 @@ namespace QuanoTro.Views
         {
             Text = "Company Profile";
             BackColor = Color.FromArgb(240, 242, 247);
-            Icon = new Icon("favicon.ico");
+            Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "favicon.ico"));
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             Resize += (_, __) => Region = new Region(Helpers.Controls.RoundedHelper.GetRoundedRect(ClientRectangle, 16));

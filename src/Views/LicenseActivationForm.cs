@@ -13,7 +13,7 @@ namespace QuanoTro.Views
         private Label lblStatus;
         public LicenseActivationForm()
         {
-            Icon = new System.Drawing.Icon("favicon.ico");
+            Icon = new System.Drawing.Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "favicon.ico"));
             ShowIcon = true;
             StartPosition = FormStartPosition.CenterScreen;
             BuildUI();

@@ -56,7 +56,7 @@ namespace QuanoTro.Views
 
             BuildUI();
 
-            var iconPath = Path.Combine(Directory.GetCurrentDirectory(), "favicon.ico");
+            var iconPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "favicon.ico");
             this.Icon = new Icon(iconPath);
 
             StartPosition = FormStartPosition.CenterScreen;

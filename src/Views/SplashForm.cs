@@ -25,14 +25,15 @@ namespace QuanoTro.Views
             BackColor = Color.White;
             Opacity = 0;
             ShowInTaskbar = false;
-            // The icon and logo are loaded by relative path, so they resolve against the current
-            // working directory, and a missing file throws here in the constructor.
-            Icon = new Icon("favicon.ico");
+            // The icon and logo are loaded from the program's folder; a missing file throws here in
+            // the constructor.
+            Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "favicon.ico"));
 
             // Logo
+            var logo = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logo.png"));
             var pic = new PictureBox
             {
-                Image = Image.FromFile("logo.png"),
+                Image = logo,
                 SizeMode = PictureBoxSizeMode.Zoom,
                 Size = new Size(500, 246),
                 Location = new Point(

@@ -71,10 +71,15 @@ namespace QuanoTro.Tests
         }
 
         [Fact]
-        public void MainWindow_ShowsBrand_TitleClock_AndMenus()
+        public void MainWindow_StartedFromAnotherFolder_ShowsBrand_TitleClock_AndMenus()
         {
             AppData.Reset();
-            using var main = Ui.Show(new MainForm(Ui.StoredCompany()));
+            var app = Ui.StoredCompany();
+            Directory.SetCurrentDirectory(Path.GetTempPath());
+            MainForm created;
+            try { created = new MainForm(app); }
+            finally { Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory); }
+            using var main = Ui.Show(created);
 
             Assert.Equal("Acme Castings", Ui.Field<Label>(main, "lblCompanyName").Text);
             Assert.NotNull(Ui.Field<PictureBox>(main, "picCompanyLogo").Image);

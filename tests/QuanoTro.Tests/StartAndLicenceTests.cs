@@ -9,15 +9,21 @@ namespace QuanoTro.Tests
     public class StartAndLicenceTests
     {
         [Fact]
-        public void Start_WithoutLicence_OpensActivation_AndClosingItEndsQuietly()
+        public void Start_FromAnotherFolder_WithoutLicence_OpensActivation_AndClosingItEndsQuietly()
         {
             AppData.Reset();
             var windows = new List<string>();
-            var boxes = Ui.Run(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, null), window: f =>
+            Directory.SetCurrentDirectory(Path.GetTempPath());
+            List<string> boxes;
+            try
             {
-                windows.Add(f.GetType().Name);
-                if (f is LicenseActivationForm) f.BeginInvoke(new Action(f.Close));
-            });
+                boxes = Ui.Run(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, null), window: f =>
+                {
+                    windows.Add(f.GetType().Name);
+                    if (f is LicenseActivationForm) f.BeginInvoke(new Action(f.Close));
+                });
+            }
+            finally { Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory); }
 
             Assert.Contains("LicenseActivationForm", windows);
             Assert.DoesNotContain("MainForm", windows);
