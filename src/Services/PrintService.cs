@@ -14,7 +14,7 @@ namespace QuanoTro.Services
         {
             if (row == null) return;
 
-            var doc = new PrintDocument();
+            using var doc = new PrintDocument();
 
             // Cell lines start at y = 80 and step down by 22, so the tenth cell is drawn at 278; a
             // null cell value prints as an empty string.
@@ -23,8 +23,8 @@ namespace QuanoTro.Services
                 float y = 40;
                 float x = 40;
 
-                Font titleFont = new Font("Segoe UI", 14, FontStyle.Bold);
-                Font textFont = new Font("Segoe UI", 10);
+                using Font titleFont = new Font("Segoe UI", 14, FontStyle.Bold);
+                using Font textFont = new Font("Segoe UI", 10);
 
                 e.Graphics.DrawString("Density Test Report", titleFont, Brushes.Black, x, y);
 
@@ -46,7 +46,7 @@ namespace QuanoTro.Services
                 }
             };
 
-            var dialog = new PrintDialog
+            using var dialog = new PrintDialog
             {
                 Document = doc
             };

@@ -575,7 +575,7 @@ namespace QuanoTro.Views
                      FileMode.Open,
                      FileAccess.Read))
                 {
-                    var fileImg = Image.FromStream(fs);
+                    using var fileImg = Image.FromStream(fs);
                     picCompanyLogo.Image = new Bitmap(fileImg); // FULL COPY
                 }
             }

@@ -314,11 +314,11 @@ namespace QuanoTro.Views
                 float startX = 50;
 
                 // ---------------- FONTS ----------------
-                Font titleFont = new Font("Segoe UI", 16, FontStyle.Bold);
-                Font sectionFont = new Font("Segoe UI", 12, FontStyle.Bold);
-                Font normalFont = new Font("Segoe UI", 10);
-                Font labelFont = new Font("Segoe UI", 10, FontStyle.Bold);
-                Font tableFont = new Font("Segoe UI", 10);
+                using Font titleFont = new Font("Segoe UI", 16, FontStyle.Bold);
+                using Font sectionFont = new Font("Segoe UI", 12, FontStyle.Bold);
+                using Font normalFont = new Font("Segoe UI", 10);
+                using Font labelFont = new Font("Segoe UI", 10, FontStyle.Bold);
+                using Font tableFont = new Font("Segoe UI", 10);
 
                 // ---------------- COMPANY ----------------
                 if (company != null && company.IsValid())
@@ -448,11 +448,11 @@ namespace QuanoTro.Views
                 // ---------------- FOOTER ----------------
                 if (company != null && company.IsValid())
                 {
-                    Font boldName = new Font("Segoe UI", 12, FontStyle.Bold);
-                    Font normalInfo = new Font("Segoe UI", 10);
-                    Font addrFont = new Font("Segoe UI", 10);
+                    using Font boldName = new Font("Segoe UI", 12, FontStyle.Bold);
+                    using Font normalInfo = new Font("Segoe UI", 10);
+                    using Font addrFont = new Font("Segoe UI", 10);
 
-                    StringFormat center = new StringFormat
+                    using StringFormat center = new StringFormat
                     {
                         Alignment = StringAlignment.Center
                     };

@@ -79,11 +79,14 @@ namespace QuanoTro.Views
                 fadeTimer.Dispose();
                 closeTimer.Dispose();
             };
+
+            // The logo file stays open while its image lives
+            Disposed += (s, e) => logo.Dispose();
         }
 
         private void ApplyRoundedCorners(int radius)
         {
-            var path = new System.Drawing.Drawing2D.GraphicsPath();
+            using var path = new System.Drawing.Drawing2D.GraphicsPath();
 
             path.StartFigure();
             path.AddArc(new Rectangle(0, 0, radius, radius), 180, 90);
