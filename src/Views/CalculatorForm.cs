@@ -26,13 +26,13 @@ namespace QuanoTro.Views
         private TextBox ReportTitle5;
         private TextBox ReportTitle6;
         private TextBox ReportTitle7;
-        private Label lblRTx;
-        private Label lblPartName;
-        private Label lblCertNo;
+        private Label lblReportTitle1;
+        private Label lblReportTitle2;
+        private Label lblReportTitle3;
         private Label lblReportTitle4;
-        private Label lblPartNo;
-        private Label lblMaterial;
-        private Label lblHeatNo;
+        private Label lblReportTitle5;
+        private Label lblReportTitle6;
+        private Label lblReportTitle7;
         public CalculatorForm()
         {
             DoubleBuffered = true;
@@ -249,14 +249,14 @@ namespace QuanoTro.Views
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
 
-            table.Controls.Add(CreateReportInput("ReportTitle1", out ReportTitle1, out lblRTx), 0, 0);
-            table.Controls.Add(CreateReportInput("ReportTitle2", out ReportTitle2, out lblPartName), 0, 1);
-            table.Controls.Add(CreateReportInput("ReportTitle3", out ReportTitle3, out lblCertNo), 0, 2);
+            table.Controls.Add(CreateReportInput("ReportTitle1", out ReportTitle1, out lblReportTitle1), 0, 0);
+            table.Controls.Add(CreateReportInput("ReportTitle2", out ReportTitle2, out lblReportTitle2), 0, 1);
+            table.Controls.Add(CreateReportInput("ReportTitle3", out ReportTitle3, out lblReportTitle3), 0, 2);
             table.Controls.Add(CreateReportInput("ReportTitle4", out ReportTitle4, out lblReportTitle4), 0, 3);
 
-            table.Controls.Add(CreateReportInput("ReportTitle5", out ReportTitle5, out lblPartNo), 1, 0);
-            table.Controls.Add(CreateReportInput("ReportTitle6", out ReportTitle6, out lblMaterial), 1, 1);
-            table.Controls.Add(CreateReportInput("ReportTitle7", out ReportTitle7, out lblHeatNo), 1, 2);
+            table.Controls.Add(CreateReportInput("ReportTitle5", out ReportTitle5, out lblReportTitle5), 1, 0);
+            table.Controls.Add(CreateReportInput("ReportTitle6", out ReportTitle6, out lblReportTitle6), 1, 1);
+            table.Controls.Add(CreateReportInput("ReportTitle7", out ReportTitle7, out lblReportTitle7), 1, 2);
 
             card.Controls.Add(table);
             return card;
@@ -463,13 +463,13 @@ namespace QuanoTro.Views
         {
             base.OnLoad(e);
             var data = _controller.LoadReport();
-            lblRTx.Text = data.ReportTitle1;
-            lblPartName.Text = data.ReportTitle2;
-            lblCertNo.Text = data.ReportTitle3;
+            lblReportTitle1.Text = data.ReportTitle1;
+            lblReportTitle2.Text = data.ReportTitle2;
+            lblReportTitle3.Text = data.ReportTitle3;
             lblReportTitle4.Text = data.ReportTitle4;
-            lblPartNo.Text = data.ReportTitle5;
-            lblMaterial.Text = data.ReportTitle6;
-            lblHeatNo.Text = data.ReportTitle7;
+            lblReportTitle5.Text = data.ReportTitle5;
+            lblReportTitle6.Text = data.ReportTitle6;
+            lblReportTitle7.Text = data.ReportTitle7;
         }
 
     }

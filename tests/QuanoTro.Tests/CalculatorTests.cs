@@ -41,7 +41,7 @@ namespace QuanoTro.Tests
                 Ui.Button(calc, "Calculate Density Index").PerformClick();
                 Assert.Contains(Ui.All(calc).OfType<TextBox>(), t => t.Text == "-4.0014");
 
-                var captions = new[] { "lblRTx", "lblPartName", "lblCertNo", "lblReportTitle4", "lblPartNo", "lblMaterial", "lblHeatNo" };
+                var captions = new[] { "lblReportTitle1", "lblReportTitle2", "lblReportTitle3", "lblReportTitle4", "lblReportTitle5", "lblReportTitle6", "lblReportTitle7" };
                 Assert.Equal(Titles, captions.Select(c => Ui.Field<Label>(calc, c).Text));
 
                 var card = Ui.All(calc).OfType<RoundedPanel>().First();
