@@ -243,15 +243,15 @@ namespace QuanoTro.Views
             menuContainer = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
             sidebar.Controls.Add(menuContainer);
 
-            int left = 80;
+            int top = 80;
 
             btnCalc = MenuBtn("🧮", "Calculator", () =>
             {
                 ShowCalculator();
             });
-            btnCalc.Top = left;
+            btnCalc.Top = top;
             menuContainer.Controls.Add(btnCalc);
-            left += 50;
+            top += 50;
 
             btnReports = MenuBtn("📊", "Reports", () =>
             {
@@ -260,14 +260,14 @@ namespace QuanoTro.Views
                 LoadView(new ReportListForm());
             });
 
-            btnReports.Top = left;
+            btnReports.Top = top;
             menuContainer.Controls.Add(btnReports);
-            left += 50;
+            top += 50;
 
             btnSettings = MenuBtnWithArrow("⚙", "Settings", ToggleSettingsMenu, out arrowSettings);
-            btnSettings.Top = left;
+            btnSettings.Top = top;
             menuContainer.Controls.Add(btnSettings);
-            left += 50;
+            top += 50;
 
             settingsSubMenu = CreateSubMenu();
 
@@ -315,7 +315,7 @@ namespace QuanoTro.Views
             menuContainer.Controls.Add(settingsSubMenu);
 
             btnHelp = MenuBtnWithArrow("❓", "Help", ToggleHelpMenu, out arrowHelp);
-            btnHelp.Top = left;
+            btnHelp.Top = top;
             menuContainer.Controls.Add(btnHelp);
 
             helpSubMenu = CreateSubMenu();
