@@ -56,8 +56,7 @@ namespace QuanoTro.Views
 
             BuildUI();
 
-            var iconPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "favicon.ico");
-            this.Icon = new Icon(iconPath);
+            this.Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "favicon.ico"));
 
             StartPosition = FormStartPosition.CenterScreen;
 
@@ -568,8 +567,6 @@ namespace QuanoTro.Views
             if (!string.IsNullOrWhiteSpace(company.LogoPath) &&
                 File.Exists(company.LogoPath))
             {
-                picCompanyLogo.Image?.Dispose();
-
                 using (var fs = new FileStream(
                      company.LogoPath,
                      FileMode.Open,
