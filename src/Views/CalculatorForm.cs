@@ -291,9 +291,8 @@ namespace QuanoTro.Views
                 double vacDen = double.TryParse(_vacDensityBox?.Text, out double d2) ? d2 : 0;
 
                 double index = atmDen > 0 && vacDen > 0 ? ((atmDen - vacDen) / atmDen) * 100 : 0;
-                var service = new ReportController();
 
-                service.Save(
+                new ReportController().Save(
                     atmAir, atmWater, atmDen,
                     vacAir, vacWater, vacDen,
                     index,

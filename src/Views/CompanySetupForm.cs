@@ -113,7 +113,7 @@ namespace QuanoTro.Views
         }
         private Panel Field(string label, Control input)
         {
-            Panel wrap = new Panel
+            return new Panel
             {
                 Dock = DockStyle.Fill,
                 Padding = new Padding(0, 0, 16, 14),
@@ -134,11 +134,10 @@ namespace QuanoTro.Views
             }
         }
             };
-            return wrap;
         }
         private TextBox CreateTextBox(string text, bool multiline = false)
         {
-            TextBox tb = new TextBox
+            return new TextBox
             {
                 Text = text ?? "",
                 BorderStyle = BorderStyle.None,
@@ -149,7 +148,6 @@ namespace QuanoTro.Views
                 ScrollBars = multiline ? ScrollBars.Vertical : ScrollBars.None,
                 Margin = new Padding(6)
             };
-            return tb;
         }
         private void Phone_KeyPress(object sender, KeyPressEventArgs e)
         {
