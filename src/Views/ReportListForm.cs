@@ -310,7 +310,7 @@ namespace QuanoTro.Views
             doc.PrintPage += (s, e) =>
             {
                 float y = 50;
-                float x = e.MarginBounds.Width;
+                float printWidth = e.MarginBounds.Width;
                 float startX = 50;
 
                 // ---------------- FONTS ----------------
@@ -346,7 +346,7 @@ namespace QuanoTro.Views
                 // ---------------- TITLE ----------------
                 string header = "DENSITY INDEX TEST REPORT";
                 SizeF headerSize = e.Graphics.MeasureString(header, titleFont);
-                e.Graphics.DrawString(header, titleFont, Brushes.Black, startX + (x - headerSize.Width) / 2, y);
+                e.Graphics.DrawString(header, titleFont, Brushes.Black, startX + (printWidth - headerSize.Width) / 2, y);
                 y += 40;
 
                 // ---------------- REPORT INFO ----------------
@@ -464,7 +464,7 @@ namespace QuanoTro.Views
                     SizeF phoneSize = e.Graphics.MeasureString(phonePart, normalInfo);
 
                     float totalWidth = nameSize.Width + phoneSize.Width;
-                    float startXFooter = startX + (x - totalWidth) / 2;
+                    float startXFooter = startX + (printWidth - totalWidth) / 2;
 
                     e.Graphics.DrawString(namePart, boldName, Brushes.Gray, startXFooter, y);
 
@@ -473,7 +473,7 @@ namespace QuanoTro.Views
 
                     y += 25;
 
-                    RectangleF addressRect = new RectangleF(startX, y, x, 60);
+                    RectangleF addressRect = new RectangleF(startX, y, printWidth, 60);
 
                     e.Graphics.DrawString(company.Address, addrFont, Brushes.Gray,
                                           addressRect, center);
