@@ -301,13 +301,13 @@ namespace QuanoTro.Views
 
         private void MakeCardsResponsive()
         {
-            int yy = 0;
+            int currentY = 0;
             foreach (Control c in panel.Controls)
             {
                 if (c is Panel card)
                 {
                     card.Width = panel.ClientSize.Width - 40;
-                    card.Location = new Point(10, yy + panel.AutoScrollPosition.Y);
+                    card.Location = new Point(10, currentY + panel.AutoScrollPosition.Y);
 
                     // Each label's gap above it and the space below the last one stay as built
                     var labels = card.Controls.OfType<Label>().ToList();
@@ -330,7 +330,7 @@ namespace QuanoTro.Views
                         inner = labels[i].Bottom;
                     }
                     card.Height = inner + bottomSpace;
-                    yy += card.Height + 15;
+                    currentY += card.Height + 15;
                 }
             }
         }
