@@ -63,7 +63,7 @@ namespace QuanoTro.Views
             };
 
             root.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < root.RowCount; i++)
                 root.RowStyles.Add(new RowStyle(SizeType.AutoSize));
 
             //top buttons
