@@ -86,14 +86,7 @@ namespace QuanoTro.Views
 
         private void ApplyRoundedCorners(int radius)
         {
-            using var path = new System.Drawing.Drawing2D.GraphicsPath();
-
-            path.StartFigure();
-            path.AddArc(new Rectangle(0, 0, radius, radius), 180, 90);
-            path.AddArc(new Rectangle(Width - radius, 0, radius, radius), 270, 90);
-            path.AddArc(new Rectangle(Width - radius, Height - radius, radius, radius), 0, 90);
-            path.AddArc(new Rectangle(0, Height - radius, radius, radius), 90, 90);
-            path.CloseFigure();
+            using var path = Helpers.Controls.RoundedHelper.GetRoundedRect(new Rectangle(0, 0, Width, Height), radius);
 
             this.Region = new Region(path);
         }
